@@ -42,6 +42,7 @@ public static class Engine
 		doomed.Clear();
 		routines.Clear();
 		touching.Clear();
+		GUI.drawn.Clear();
 		scene = name;
 		log("load " + name);
 		scenes[name]();
