@@ -110,6 +110,7 @@ public static class Program
 		game.shield.AddComponent<Shield>().reflectSound = new AudioClip { name = "reflect" };
 		game.shield.AddComponent<AudioSource>();
 		game.bombObj = Prefab(Box("Bomb", new Vector3(), 1.5f, 2.5f, 0.5f));
+		game.bombObj.AddComponent<Bomb>();
 		game.stars = Prefab(Painted("Stars", "stars"));
 		game.stars.AddComponent<Popup>();
 		game.BrokeAnimation = Prefab(Painted("BrokeAnimation", null));

@@ -184,4 +184,15 @@ public class GameTests
 		Assert.Null(Find("Stars(Clone)"));
 		Assert.Null(Find("TimeUp(Clone)"));
 	}
+
+	[Fact]
+	public void ABallIntoABombEndsTheLevelASecondLater()
+	{
+		Begin("Startup", ("Level", 1), ("LevelEndScore", 5));
+		Do("click 200 190");
+		Do(Aim(Await("Bomb(Clone)")), "wait 1.3");
+		Assert.Equal("Main", Engine.scene);
+		Do("wait 0.2");
+		Assert.Equal("BombHit", Engine.scene);
+	}
 }
