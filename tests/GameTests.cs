@@ -195,4 +195,14 @@ public class GameTests
 		Do("wait 0.2");
 		Assert.Equal("BombHit", Engine.scene);
 	}
+
+	[Fact]
+	public void AfterAPlayedLevelTheMenuOffersContinueWithItsScore()
+	{
+		Begin("Startup");
+		Do("click 200 230", "click 240 160", "wait 62.5");
+		Assert.True(Shows("continueStyle"));
+		Do("click 200 190", "wait 0.1");
+		Assert.True(Shows("Score : 1"));
+	}
 }

@@ -182,7 +182,7 @@ public class BottleGame : MonoBehaviour {
 	
 	public virtual void saveGameState()
 	{
-		PlayerPrefs.SetInt("Score",PlayerPrefs.GetInt("Score",0));
+		PlayerPrefs.SetInt("LevelEndScore",PlayerPrefs.GetInt("Score",0));
 	}
 	//Timeup
 	
