@@ -113,7 +113,8 @@ public static class Program
 		game.bombObj.AddComponent<Bomb>();
 		game.stars = Prefab(Painted("Stars", "stars"));
 		game.stars.AddComponent<Popup>();
-		game.BrokeAnimation = Prefab(Painted("BrokeAnimation", null));
+		game.BrokeAnimation = Prefab(new GameObject("BrokeAnimation"));
+		game.BrokeAnimation.AddComponent<Renderer>();
 		game.TimeupObj = Prefab(Painted("TimeUp", "timeup"));
 		game.TimeupObj.AddComponent<TimeUP>();
 		game.timeAudio = new AudioClip { name = "timeup" };
@@ -143,7 +144,7 @@ public static class Program
 	static GameObject Painted(string name, string texture)
 	{
 		var o = new GameObject(name);
-		o.AddComponent<Renderer>().material = new Material { mainTexture = texture == null ? null : Tex(texture) };
+		o.AddComponent<Renderer>().material = new Material { mainTexture = Tex(texture) };
 		return o;
 	}
 
