@@ -14,13 +14,13 @@ public class Startup : MonoBehaviour {
 	public int bombLevel;
 	public int bonusLevelInterval;
 	int levelEndScore;
-	int thighScore;
+	int highScore;
 	int buttonHeight;
 	int buttonWidth;
 	int incFactor = 20;
 	// Use this for initialization
 	void Start () {
-		thighScore = PlayerPrefs.GetInt("HighScore", 0);
+		highScore = PlayerPrefs.GetInt("HighScore", 0);
 		buttonHeight = Screen.height / 12;
 		buttonWidth =(int) (buttonHeight * 3.54f);
 		level=PlayerPrefs.GetInt("Level", 1);
@@ -36,7 +36,7 @@ public class Startup : MonoBehaviour {
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.SetInt("Level", level);
 			PlayerPrefs.SetInt("LevelEndScore", levelEndScore);
-			PlayerPrefs.SetInt("HighScore", thighScore);
+			PlayerPrefs.SetInt("HighScore", highScore);
 			PlayerPrefs.SetInt("Target", target);
 			Application.Quit();  
 		}
@@ -105,7 +105,7 @@ public class Startup : MonoBehaviour {
 				PlayerPrefs.DeleteAll();
 				PlayerPrefs.SetInt("Level", level);
 				PlayerPrefs.SetInt("LevelEndScore", levelEndScore);
-				PlayerPrefs.SetInt("HighScore", thighScore);
+				PlayerPrefs.SetInt("HighScore", highScore);
 				PlayerPrefs.SetInt("Target", target);
 				Application.Quit();
 			}
