@@ -258,8 +258,8 @@ public class BottleGame : MonoBehaviour {
 			leveltxt = "Target : "+ PlayerPrefs.GetInt("Target");
 		}
 		
-		GUI.Label(new Rect(10, Screen.height-35, 150, 30), ""+leveltxt,leftblackStyle);
-		GUI.Label(new Rect(10, Screen.height-38, 150, 30), ""+leveltxt,leftblueStyle);
+		GUI.Label(new Rect(10, Screen.height-35, 150, 30), leveltxt,leftblackStyle);
+		GUI.Label(new Rect(10, Screen.height-38, 150, 30), leveltxt,leftblueStyle);
 		
 		
 		GUI.Label(new Rect(Screen.width-120, Screen.height-35, 150, 30), "Level : " + PlayerPrefs.GetInt("Level",1).ToString(),rightblackStyle);
@@ -504,13 +504,11 @@ public class BottleGame : MonoBehaviour {
 		if(touched)
 		{
 			touched = false;
-			Vector3 p1 = new Vector3();
-			Vector3 p2 = new Vector3();
 			
 			touchStart.z = Camera.main.nearClipPlane - 0.1f;
 			touchEnd.z = Camera.main.nearClipPlane - 0.08f;
-			p1 = Camera.main.ScreenToWorldPoint(touchStart);
-			p2 = Camera.main.ScreenToWorldPoint(touchEnd);
+			Vector3 p1 = Camera.main.ScreenToWorldPoint(touchStart);
+			Vector3 p2 = Camera.main.ScreenToWorldPoint(touchEnd);
 			Vector3 v = p2 - p1;
 			v.y = 0;
 			v.z = 0.2f;
