@@ -92,7 +92,7 @@ public static class Program
 		game.BrokenBottels = Enumerable.Range(0, 3).Select(i => Tex("broken" + i)).ToArray();
 		game.BrokenBottelsAnimation = Enumerable.Range(0, 3).Select(i => new Material { mainTexture = Tex("breaking" + i) }).ToArray();
 		game.maxBottle = 5;
-		game.BottlePlane = Enumerable.Range(0, 5).Select(i =>
+		game.BottlePlane = Enumerable.Range(0, game.maxBottle).Select(i =>
 		{
 			var bottle = Box("Bottle" + i, new Vector3(2 * i - 4, 0, 8), 1.5f, 3, 0.5f);
 			bottle.AddComponent<Renderer>();
